@@ -11,6 +11,9 @@ using System.Text.RegularExpressions;
 namespace IniConfig {
 	internal sealed partial class IniDocument
 	{
+#if BIG_INTEGER_MATH
+		// Kept out of the build: nothing calls it, and it needs BigNumber, ModularArithmetic and
+		// DivideWithRemainder, which the program does not hold. No build defines this symbol.
 		private sealed partial class BigIntegerMath
 		{
 			/// <summary>
@@ -278,6 +281,7 @@ namespace IniConfig {
 				return ring.Difference(coefficients[0], coefficients[1] * quotients[0]);
 			}
 		}
+#endif
 
 		internal class MacAddressReader
 		{
@@ -329,6 +333,9 @@ namespace IniConfig {
 			}
 		}
 
+#if DISK_SERIAL_READER
+		// Kept out of the build: nothing calls it, and it needs DiskQueryRequest, DiskQueryResult,
+		// StorageKind and StorageAccess, which the program does not hold. No build defines this symbol.
 		internal class DiskSerialReader
 		{
 			[DllImport("Kernel32.dll", EntryPoint = "CreateFile")]
@@ -399,6 +406,7 @@ namespace IniConfig {
 				return StringTable.Lookup.Get(-1493377537 ^ -1493380225);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Holds 32 key bytes, RSA key XML and a flag for the legacy formats. Load and import

@@ -140,6 +140,30 @@ namespace Licensing
             cachedLicense = new byte[0];
         }
 
+        /// <summary>
+        /// Loads the template from the embedded LicenseSettings.ini when none is loaded, then
+        /// searches for a licence file that it accepts. An accepted file's bytes are handed on to
+        /// LicenseManager2; otherwise the result is null. GetLicense passes an empty array.
+        /// </summary>
+        private System.ComponentModel.License abp(byte[] data)
+        {
+            if (CurrentLicense == null)
+            {
+                IniDocument.LicenseFile template = new IniDocument.LicenseFile();
+                Stream stream = (Stream)GetManifestResourceStream2(typeof(LicenseValidator).Assembly, "LicenseSettings.ini");
+                BinaryReader reader = new BinaryReader(stream);
+                LoadLicenseData(template, ReadStreamBytes(reader, (int)GetStreamLength(stream)));
+                CloseReader(reader);
+                CurrentLicense = template;
+            }
+            if (!ValidateLicenseFile(CurrentLicense))
+            {
+                return null;
+            }
+            SetLicenseBytes(cachedLicense);
+            return new ValidationLicense(this, (string)EncodeBase64(cachedLicense));
+        }
+
         private bool ValidateLicenseFile(IniDocument.LicenseFile template)
         {
             // A non-empty FileName without the lookup marker is treated as one specific file,
@@ -334,8 +358,8 @@ namespace Licensing
                     }
                     for (int i = 0; i < currentModel.GetSections().Count; i++)
                     {
-                        IniDocument.IniSection currentSection = currentModel.GetSections().ItemAt(i);
-                        IniDocument.IniSection licensedSection = candidate.IniModel.GetSections().ItemAt(i);
+                        IniDocument.IniSection currentSection = currentModel.GetSections().GetAt(i);
+                        IniDocument.IniSection licensedSection = candidate.IniModel.GetSections().GetAt(i);
                         if (currentSection.GetKeyCount() != licensedSection.GetKeyCount())
                         {
                             candidate.Close();

@@ -53,10 +53,10 @@ namespace Licensing
 		/// Runs the check only when a second call returns a different array instance of more than
 		/// 20 bytes. The != compares references, not contents.
 		/// </summary>
-		public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
+		public override System.ComponentModel.License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
         {
 			byte[] bytes = h.LicenseManager2.akl();
-			License license = abp(new byte[0]);
+			System.ComponentModel.License license = abp(new byte[0]);
 			if (h.LicenseManager2.akl() != null && h.LicenseManager2.akl().Length > 20 && h.LicenseManager2.akl() != bytes)
 			{
 				LicenseValidator.isVerified = true;
@@ -107,10 +107,10 @@ namespace Licensing
 				// 2, joined by three separators with none leading.
 				if (text.Length > 0)
 				{
-					text += StringTable.Lookup.eq(3730);
+					text += StringTable.Lookup.Get(3730);
 				}
 				text += value;
-				text += StringTable.Lookup.eq(3730);
+				text += StringTable.Lookup.Get(3730);
 				text += str;
 			}
 			new IniConfig.IniDocument().ih(text, fileName);
