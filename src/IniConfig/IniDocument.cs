@@ -949,8 +949,14 @@ namespace IniConfig {
 			public void Save(string path)
 			{
 				StreamWriter streamWriter = new StreamWriter(path);
-				this.Write(streamWriter);
-				streamWriter.Close();
+				try
+				{
+					this.Write(streamWriter);
+				}
+				finally
+				{
+					streamWriter.Close();
+				}
 			}
 			/// <summary>
 			/// Lines before the first section header become file-level comments. A repeated section
@@ -1275,7 +1281,7 @@ namespace IniConfig {
 			public bool Read()
 			{
 				bool result = false;
-				if (state != IniDocument.ReaderState.EndOfFile || state != IniDocument.ReaderState.Closed)
+				if (state != IniDocument.ReaderState.EndOfFile && state != IniDocument.ReaderState.Closed)
 				{
 					state = IniDocument.ReaderState.Reading;
 					result = this.ReadNext();

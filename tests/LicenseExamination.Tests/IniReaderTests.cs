@@ -35,6 +35,18 @@ public class IniReaderTests
         Assert.Equal("z", sections.Find("A").GetKey(0).Name);
     }
 
+    [Fact]
+    public void ReadAfterTheEndOrAfterCloseKeepsReturningFalse()
+    {
+        IniDocument.IniReader reader = new IniDocument.IniReader(new StringReader("[A]\n"));
+
+        Assert.True(reader.Read());
+        Assert.False(reader.Read());
+        Assert.False(reader.Read());
+        reader.Close();
+        Assert.False(reader.Read());
+    }
+
     [Theory]
     [InlineData("[A]\nx=1\nno delimiter\n", 3)]
     [InlineData("[A]\n[B\n", 2)]
