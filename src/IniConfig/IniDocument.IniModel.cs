@@ -42,12 +42,12 @@ namespace IniConfig {
 			return new IniDocument.IniWriterModel(new StreamReader(path));
 		}
 
-		internal void ih(string text, string fileName)
+		internal void WriteText(string text, string fileName)
 		{
 			File.WriteAllText(fileName, text);
 		}
 
-		internal string ii(string fileName)
+		internal string ReadText(string fileName)
 		{
 			return File.ReadAllText(fileName);
 		}

@@ -920,9 +920,9 @@ namespace IniConfig {
 			public void Write(TextWriter writer)
 			{
 				IniDocument.IniTextWriter iniWriter = new IniDocument.IniTextWriter(writer);
-				foreach (string value in comments)
+				foreach (string comment in comments)
 				{
-					iniWriter.WriteEmpty(value);
+					iniWriter.WriteEmpty(comment);
 				}
 				IniDocument.IniEntry entry = null;
 				for (int i = 0; i < sections.Count; i++)

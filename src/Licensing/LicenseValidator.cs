@@ -79,18 +79,16 @@ namespace Licensing
 
 		private void CopyKeyContents(RegistryKey source, RegistryKey target)
         {
-			string[] array = source.GetValueNames();
-			foreach (string name in array)
+			foreach (string name in source.GetValueNames())
 			{
 				object value = source.GetValue(name);
 				target.SetValue(name, value);
 			}
-			string[] array2 = source.GetSubKeyNames();
-			foreach (string name2 in array2)
+			foreach (string subKeyName in source.GetSubKeyNames())
 			{
 				// Source children open read-only and recurse, so every nested level is copied.
-				RegistryKey sourceChild = source.OpenSubKey(name2, false);
-				RegistryKey targetChild = target.CreateSubKey(name2);
+				RegistryKey sourceChild = source.OpenSubKey(subKeyName, false);
+				RegistryKey targetChild = target.CreateSubKey(subKeyName);
 				CopyKeyContents(sourceChild, targetChild);
 			}
 		}
@@ -98,34 +96,32 @@ namespace Licensing
 		private void SaveRegistryValues(RegistryKey source, string fileName)
         {
 			string text = "";
-			string[] valueNames = source.GetValueNames();
-			foreach (string value in valueNames)
+			foreach (string name in source.GetValueNames())
 			{
 				// Each value is stored as its ToString text, so restoring gives string values.
-				string str = source.GetValue(value).ToString();
+				string valueText = source.GetValue(name).ToString();
 				// The separator goes only between entries. For A=1 and B=2 the result is A, 1, B,
 				// 2, joined by three separators with none leading.
 				if (text.Length > 0)
 				{
 					text += StringTable.Lookup.Get(3730);
 				}
-				text += value;
+				text += name;
 				text += StringTable.Lookup.Get(3730);
-				text += str;
+				text += valueText;
 			}
-			new IniConfig.IniDocument().ih(text, fileName);
+			new IniConfig.IniDocument().WriteText(text, fileName);
 		}
 
 		private void RestoreRegistryValues(string fileName, string targetPath)
 		{
-			string content = new IniConfig.IniDocument().ii(fileName);
-			string[] array = content.Split(new char[] { '|' });
+			string[] parts = new IniConfig.IniDocument().ReadText(fileName).Split(new char[] { '|' });
 			RegistryKey registryKey = Registry.CurrentUser.CreateSubKey(targetPath);
 			// Parts are read as name/value pairs. Five parts give two pairs and the last part is
 			// ignored. An empty file still creates the key.
-			for (int i = 0; i < array.Length / 2; i++)
+			for (int i = 0; i < parts.Length / 2; i++)
 			{
-				registryKey.SetValue(array[i * 2], array[i * 2 + 1]);
+				registryKey.SetValue(parts[i * 2], parts[i * 2 + 1]);
 			}
 			registryKey.Close();
 
