@@ -472,9 +472,9 @@ namespace Licensing
             return ((BinaryReader)vBinReader).BaseStream;
         }
 
-        internal static void SetStreamPosition(object vStream, long vSeek)
+        internal static void SetStreamPosition(object vStream, long vPosition)
         {
-            ((Stream)vStream).Position = vSeek;
+            ((Stream)vStream).Position = vPosition;
         }
 
         internal static long GetStreamLength(object vStream)
@@ -482,9 +482,9 @@ namespace Licensing
             return ((Stream)vStream).Length;
         }
 
-        internal static object ReadStreamBytes(object vBinaryReader, int vLong)
+        internal static object ReadStreamBytes(object vBinaryReader, int vCount)
         {
-            return ((BinaryReader)vBinaryReader).ReadBytes(vLong);
+            return ((BinaryReader)vBinaryReader).ReadBytes(vCount);
         }
 
         internal static object GetDefaultValue()
@@ -497,14 +497,14 @@ namespace Licensing
             ((SymmetricAlgorithm)vRijndael_triple_Des_DES).Mode = vCipherMode;
         }
 
-        internal static object CreateCipherDecryptor(object vRijndael_triple_Des_DES, object vBytes1, object vBytes2)
+        internal static object CreateCipherDecryptor(object vRijndael_triple_Des_DES, object vKey, object vIV)
         {
-            return ((SymmetricAlgorithm)vRijndael_triple_Des_DES).CreateDecryptor((byte[])vBytes1, (byte[])vBytes2);
+            return ((SymmetricAlgorithm)vRijndael_triple_Des_DES).CreateDecryptor((byte[])vKey, (byte[])vIV);
         }
 
-        internal static void WriteStreamBytes(object vStream, object vBytes, int vInt1, int vInt2)
+        internal static void WriteStreamBytes(object vStream, object vBytes, int vOffset, int vCount)
         {
-            ((Stream)vStream).Write((byte[])vBytes, vInt1, vInt2);
+            ((Stream)vStream).Write((byte[])vBytes, vOffset, vCount);
         }
 
         internal static void FlushCipherStream(object vCryptoStream)
@@ -547,9 +547,9 @@ namespace Licensing
             return vType1 == vType2;
         }
 
-        internal static object ReadLicenseBlob(object vObjectEntry)
+        internal static object GetRsaProvider(object vLicenseKey)
         {
-            return ((IniDocument.LicenseKey)vObjectEntry).GetRsaProvider();
+            return ((IniDocument.LicenseKey)vLicenseKey).GetRsaProvider();
         }
 
         internal static void ClearKeyAlgorithm(object vRSA)
@@ -632,9 +632,9 @@ namespace Licensing
             return ((AppDomainSetup)vSetupInformation).PrivateBinPath;
         }
 
-        internal static object GetDomainData(object vCurrentDomain, object vFile)
+        internal static object GetDomainData(object vCurrentDomain, object vName)
         {
-            return ((AppDomain)vCurrentDomain).GetData((string)vFile);
+            return ((AppDomain)vCurrentDomain).GetData((string)vName);
         }
 
         internal static object GetListItem(object vArrayList, int vLocation)
@@ -667,9 +667,9 @@ namespace Licensing
             return ((string)vString1).IndexOf((string)vString2);
         }
 
-        internal static object SubstringRange(object vString1, int vString2, int vInt)
+        internal static object SubstringRange(object vString, int vStart, int vLength)
         {
-            return ((string)vString1).Substring((int)vString2, (int)vInt);
+            return ((string)vString).Substring(vStart, vLength);
         }
 
         internal static object ReplaceText(object vString1, object vString2, object vString3)
@@ -679,12 +679,12 @@ namespace Licensing
 
         internal static object ParseEnum(Type vType, object vString, bool vBool)
         {
-            return Enum.Parse(vType, (string)vString, (bool)vBool);
+            return Enum.Parse(vType, (string)vString, vBool);
         }
 
-        internal static object SubstringFrom(object vString1, int vString2)
+        internal static object SubstringFrom(object vString, int vStart)
         {
-            return ((string)vString1).Substring((int)vString2);
+            return ((string)vString).Substring(vStart);
         }
 
         internal static int LastIndexOfText(object vString1, object vString2)
@@ -697,14 +697,14 @@ namespace Licensing
             ((System.Threading.Timer)vTimer).Dispose();
         }
 
-        internal static void FlushStore()
+        internal static void InitializeCrc32()
         {
             IniDocument.Crc32.InitializeDefault();
         }
 
-        internal static object GetDataBytes(object vKey)
+        internal static object GetKeyBytes(object vLicenseKey)
         {
-            return ((IniDocument.LicenseKey)vKey).GetKeyBytes();
+            return ((IniDocument.LicenseKey)vLicenseKey).GetKeyBytes();
         }
 
         internal static object ConvertKeyBytes(object vBytes)
@@ -717,29 +717,29 @@ namespace Licensing
             return ((string)vString1) + ((string)vString2) + ((string)vString3);
         }
 
-        internal static object OpenRegistrySubKey(object vKey, object vString, bool vCreateThis)
+        internal static object OpenRegistrySubKey(object vKey, object vString, bool vWritable)
         {
-            return ((Microsoft.Win32.RegistryKey)vKey).OpenSubKey((string)vString, vCreateThis);
+            return ((Microsoft.Win32.RegistryKey)vKey).OpenSubKey((string)vString, vWritable);
         }
 
-        internal static object LoadRegistryEntry(object vString)
+        internal static object ComputeStringHashHex(object vString)
         {
             return IniDocument.Crc32.ComputeStringHashHex((string)vString);
         }
 
-        internal static object EncodeBase64(object vEncryptedDataReceived)
+        internal static object EncodeBase64(object vBytes)
         {
-            return Convert.ToBase64String((byte[])vEncryptedDataReceived);
+            return Convert.ToBase64String((byte[])vBytes);
         }
 
-        internal static void StoreLicenseBytes(object vLicenseFileObject, object vBaseData)
+        internal static void SetKeyBytes(object vLicenseKey, object vBytes)
         {
-            ((IniDocument.LicenseKey)vLicenseFileObject).SetKeyBytes((byte[])vBaseData);
+            ((IniDocument.LicenseKey)vLicenseKey).SetKeyBytes((byte[])vBytes);
         }
 
-        internal static int NextRandomInt(object vRyCount, int vMax)
+        internal static int NextRandomInt(object vRandom, int vMax)
         {
-            return ((XorShiftRandom)vRyCount).NextBounded(vMax);
+            return ((XorShiftRandom)vRandom).NextBounded(vMax);
         }
 
         internal static object GetRegistrySubKeys(object vKey)
@@ -762,14 +762,14 @@ namespace Licensing
             return File.Exists((string)vFile);
         }
 
-        internal static object GetFileDigest(object r)
+        internal static object GetFileDigest(object vPath)
         {
-            return IniDocument.ComputeFileHash((string)r);
+            return IniDocument.ComputeFileHash((string)vPath);
         }
 
-        internal static object GetRegistryValue(object k, object s)
+        internal static object GetRegistryValue(object vKey, object vString)
         {
-            return ((Microsoft.Win32.RegistryKey)k).GetValue((string)s);
+            return ((Microsoft.Win32.RegistryKey)vKey).GetValue((string)vString);
         }
 
         internal static object ComputeStringDigest(object vString)
@@ -804,28 +804,28 @@ namespace Licensing
         /// <summary>
         /// Math.Abs(int.MinValue) throws OverflowException.
         /// </summary>
-        internal static int AbsoluteValue(int vString)
+        internal static int AbsoluteValue(int vInt)
         {
-            return Math.Abs(vString);
+            return Math.Abs(vInt);
         }
 
-        internal static decimal ToDecimal(int vString)
+        internal static decimal ToDecimal(int vInt)
         {
-            return vString;
+            return vInt;
         }
 
         /// <summary>
         /// The cast truncates toward zero, so 2.9 becomes 2 and -2.9 becomes -2. Values outside the
         /// Int32 range throw OverflowException.
         /// </summary>
-        internal static int ToInteger(decimal vString)
+        internal static int ToInteger(decimal vDecimal)
         {
-            return ((int)vString);
+            return (int)vDecimal;
         }
 
-        internal static bool IsGreater(decimal vString, decimal vInt)
+        internal static bool IsGreater(decimal vDecimal1, decimal vDecimal2)
         {
-            return vString > vInt;
+            return vDecimal1 > vDecimal2;
         }
 
         internal static object FormatDate(DateTime vString)
@@ -862,7 +862,7 @@ namespace Licensing
         {
             // The result is negative when vTime is earlier than vCurrentTime, zero when they are
             // equal and positive when it is later.
-            return System.DateTime.Compare((DateTime)vTime, (DateTime)vCurrentTime);
+            return System.DateTime.Compare(vTime, vCurrentTime);
         }
 
         internal static object GetProcessHandle()
@@ -870,14 +870,14 @@ namespace Licensing
             return Process.GetCurrentProcess();
         }
 
-        internal static object GetProcessName(object vProces)
+        internal static object GetProcessName(object vProcess)
         {
-            return ((Process)vProces).ProcessName;
+            return ((Process)vProcess).ProcessName;
         }
 
-        internal static object FindProcessesByName(object vProcList)
+        internal static object FindProcessesByName(object vProcessName)
         {
-            return Process.GetProcessesByName((string)vProcList);
+            return Process.GetProcessesByName((string)vProcessName);
         }
 
         internal static object DecodeBase64(object vBase64)
@@ -890,9 +890,9 @@ namespace Licensing
             ((Form)vForm).Close();
         }
 
-        internal static object InvokeConstructor(object vObject, object vInt)
+        internal static object InvokeConstructor(object vConstructor, object vArguments)
         {
-            return ((ConstructorInfo)vObject).Invoke((object[])vInt);
+            return ((ConstructorInfo)vConstructor).Invoke((object[])vArguments);
         }
 
         internal static void SetLicenseFlag(bool vBool)
@@ -900,9 +900,9 @@ namespace Licensing
             LicenseManager2.SetDateTimeNow(vBool);
         }
 
-        internal static object BuildLicenseKey(bool b1, bool b2, bool b3, bool b4)
+        internal static object GetFallbackKey(bool useProcessor, bool useBoard, bool useBios, bool useNetwork)
         {
-            return IniDocument.LicenseKeys.GetFallbackKey(b1, b2, b3, b4);
+            return IniDocument.LicenseKeys.GetFallbackKey(useProcessor, useBoard, useBios, useNetwork);
         }
 
         internal static void ApplyLicenseCode(object vString)
@@ -915,7 +915,7 @@ namespace Licensing
             LicenseManager2.License_HardwareID = (string)vString;
         }
 
-        internal static object GetLicenseStatus()
+        internal static object RetrieveHardwareId()
         {
             return LicenseManager2.RetrieveHardwareId();
         }
@@ -930,28 +930,28 @@ namespace Licensing
             return ((Hashtable)vHashTable).GetEnumerator();
         }
 
-        internal static object GetEntryKey(object vIdict)
+        internal static object GetEntryKey(object vEnumerator)
         {
-            return ((IDictionaryEnumerator)vIdict).Key;
+            return ((IDictionaryEnumerator)vEnumerator).Key;
         }
 
-        internal static object GetEntryValue(object vIdict)
+        internal static object GetEntryValue(object vEnumerator)
         {
-            return ((IDictionaryEnumerator)vIdict).Value;
+            return ((IDictionaryEnumerator)vEnumerator).Value;
         }
 
-        internal static bool MoveNextEntry(object vIdic)
+        internal static bool MoveNextEntry(object vEnumerator)
         {
-            return ((IEnumerator)vIdic).MoveNext();
+            return ((IEnumerator)vEnumerator).MoveNext();
         }
 
         /// <summary>
         /// Monitor.Exit throws SynchronizationLockException when the calling thread does not hold
         /// the lock.
         /// </summary>
-        internal static void ExitMonitor(object vLicExpirationLock)
+        internal static void ExitMonitor(object vLock)
         {
-            System.Threading.Monitor.Exit(vLicExpirationLock);
+            System.Threading.Monitor.Exit(vLock);
         }
 
         internal static void SetTrialMode(bool vLicenseBlackout)
